@@ -7,7 +7,7 @@ namespace WelnemexWebServices
 
     public enum DocumentStatusType { Draft, Published, Archived, Banked }
 
-    public enum MessageTypeEntityType { USER, SESSION, ENTITY }
+    public enum MessageTypeEntityType { USER }
 
     public abstract class ResponseType
     {
