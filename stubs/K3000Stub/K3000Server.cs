@@ -491,12 +491,14 @@ namespace K3000Stub
             return new SaveAssignmentsResponse();
         }
 
-        // By teacher: the teacher of the assignment's class.
+        // By teacher: the teacher of the assignment's class; by time: when it was last modified.
         public FindAssignmentsResponse FindAssignments(FindAssignmentsRequest i_Request)
         {
             AssignmentType[] assignments = m_Assignments.Values.Where(a => Matches(i_Request.AssignmentIds, a.AssignmentId) && Matches(i_Request.TaskIds, a.TaskId)
                                                                            && Matches(i_Request.TeacherId, TeacherOf(a.ClassId)) && Matches(i_Request.StudentIds, a.StudentId)
-                                                                           && ((i_Request.States == null) || (i_Request.States.Length == 0) || i_Request.States.Contains(a.Status)))
+                                                                           && ((i_Request.States == null) || (i_Request.States.Length == 0) || i_Request.States.Contains(a.Status))
+                                                                           && (!i_Request.BeforeModifiedTimeSpecified || (m_AssignmentHistories[a.AssignmentId].LastModifiedTime < i_Request.BeforeModifiedTime))
+                                                                           && (!i_Request.AfterModifiedTimeSpecified || (m_AssignmentHistories[a.AssignmentId].LastModifiedTime > i_Request.AfterModifiedTime)))
                                                                .ToArray();
             return new FindAssignmentsResponse { Assignments = assignments, AssignmentHistories = assignments.Select(a => m_AssignmentHistories[a.AssignmentId]).ToArray() };
         }

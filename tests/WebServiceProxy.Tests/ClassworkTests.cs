@@ -158,6 +158,11 @@ namespace WebServiceProxyTests
             Assert.Equal(new[] { "as-1" }, AssignmentIds(teacher.FindAssignments(null, null, null, L("student-1"), null, DateTime.MaxValue, DateTime.MinValue)));
             Assert.Equal(new[] { "as-2" }, AssignmentIds(teacher.FindAssignments(null, L("task-maps"), null, null, new List<KWSAssignmentStatusType>(), DateTime.MaxValue, DateTime.MinValue)));
             Assert.Equal(new[] { "as-1" }, AssignmentIds(teacher.FindAssignments(null, null, null, null, new List<KWSAssignmentStatusType> { KWSAssignmentStatusType.InProgress }, DateTime.MaxValue, DateTime.MinValue)));
+            DateTime saved = DateTime.Now;
+            Thread.Sleep(50);
+            Assert.True(teacher.SaveAssignment(found));
+            Assert.Equal(new[] { "as-1" }, AssignmentIds(teacher.FindAssignments(null, null, null, null, null, DateTime.MaxValue, saved)));
+            Assert.Equal(new[] { "as-2" }, AssignmentIds(teacher.FindAssignments(null, null, null, null, null, saved, DateTime.MinValue)));
 
             Assert.True(teacher.DeleteAssignments(L("as-1")));
             Assert.Equal(new[] { "as-2" }, AssignmentIds(teacher.FindAssignments(null, null, null, null, null, DateTime.MaxValue, DateTime.MinValue)));

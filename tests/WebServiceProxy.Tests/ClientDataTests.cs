@@ -37,6 +37,9 @@ namespace WebServiceProxyTests
             Assert.Equal(-1, m_Proxy.ReadUniversalLib("site-1"));
             Assert.True(m_Proxy.SetUniversalLib("site-1", KWSUniversalLibraryType.LAN));
             Assert.Equal((short)KWSUniversalLibraryType.LAN, m_Proxy.ReadUniversalLib("site-1"));
+            Assert.Equal("", m_Proxy.ReadLocation("site-1"));
+            Assert.True(m_Proxy.SetUniversalLib("site-3", KWSUniversalLibraryType.NET));
+            Assert.Equal("", m_Proxy.ReadBucketName("site-3"));
 
             Assert.True(m_Proxy.SetNetProperties("site-1", "bucket", "access", "secret"));
             Assert.Equal((short)KWSUniversalLibraryType.NET, m_Proxy.ReadUniversalLib("site-1"));
@@ -102,6 +105,7 @@ namespace WebServiceProxyTests
             Assert.Equal(1, m_Proxy.ReadOCRCorrectionsVersionNumber("teacher-1"));
             Assert.Equal("teh=the", Read(path => m_Proxy.ReadOCRCorrections("teacher-1", path)));
             Assert.Equal(0, m_Proxy.ReadOCRCorrectionsVersionNumber("student-1"));
+            Assert.False(m_Proxy.ReadOCRCorrections("student-1", Path.Combine(m_Folder, "none.bin")));
         }
 
         [Fact]
@@ -130,6 +134,23 @@ namespace WebServiceProxyTests
             Assert.Empty(m_Proxy.ReadToolbarSets("site-2"));
             Assert.True(m_Proxy.DeleteToolbarSet("site-1", "Basic"));
             Assert.Equal(new[] { "Full" }, m_Proxy.ReadToolbarSets("site-1"));
+        }
+
+        [Fact]
+        public void Saves_ThatTheServerRejects_ReportFailure()
+        {
+            string file = WriteFile("Science.txt", "atom");
+            KWSProxy expired = new KWSProxy(m_Proxy.SessionId, m_Server.Url);
+            Assert.True(m_Proxy.Logout().Success);
+
+            Assert.False(expired.UpdatePreferences("teacher-1", file));
+            Assert.False(expired.CreateWordList("teacher-1", file));
+            Assert.False(expired.UpdateWordList("teacher-1", file));
+            Assert.False(expired.DeleteWordList("teacher-1", "Science"));
+            Assert.False(expired.UpdateOCRCorrections("teacher-1", file));
+            Assert.False(expired.UpdatePronunciations("teacher-1", file));
+            Assert.False(expired.CreateToolbarSet("site-1", "Basic", file));
+            Assert.False(expired.DeleteToolbarSet("site-1", "Basic"));
         }
     }
 }

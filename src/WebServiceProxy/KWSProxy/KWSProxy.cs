@@ -67,6 +67,8 @@ namespace WebServiceProxy.KWSProxy
         {
             if (!m_Disposed)
             {
+                if (disposing && (m_KWSProxy != null))
+                    m_KWSProxy.Dispose();
                 m_Disposed = true;
             }
         }
@@ -190,6 +192,16 @@ namespace WebServiceProxy.KWSProxy
                     faRequest.States = new AssignmentStatusType[i_States.Count];
                     for (int i = 0; i < faRequest.States.Length; i++)
                         faRequest.States[i] = i_States[i];
+                }
+                if (i_BeforeTime != DateTime.MaxValue)
+                {
+                    faRequest.BeforeModifiedTime = i_BeforeTime;
+                    faRequest.BeforeModifiedTimeSpecified = true;
+                }
+                if (i_AfterTime != DateTime.MinValue)
+                {
+                    faRequest.AfterModifiedTime = i_AfterTime;
+                    faRequest.AfterModifiedTimeSpecified = true;
                 }
                 
                 faResponse = m_KWSProxy.FindAssignments(faRequest);
@@ -1106,9 +1118,12 @@ namespace WebServiceProxy.KWSProxy
             {
                 Logger.LogInfo("KWSProxy.ReadLocation - get LAN Storage location");
                 ClientBlobType blob = this.RetrieveOneBlob(i_SiteID, BlobTypeIndex.LANPROPERTIES);
-                byte[] bytes = blob.Blob.Value;
-                System.Text.UnicodeEncoding encoding = new System.Text.UnicodeEncoding();
-                ret = encoding.GetString(bytes);
+                if (blob != null)
+                {
+                    byte[] bytes = blob.Blob.Value;
+                    System.Text.UnicodeEncoding encoding = new System.Text.UnicodeEncoding();
+                    ret = encoding.GetString(bytes);
+                }
             }
             Logger.LogInfo("KWSProxy.ReadLocation end. SiteID: {0} Result: {1}", i_SiteID, ret);
             return ret;
@@ -1289,10 +1304,13 @@ namespace WebServiceProxy.KWSProxy
             if (this.ReadUniversalLib(i_SiteID) == (short)KWSUniversalLibraryType.NET)
             {
                 ClientBlobType blob = RetrieveOneBlob(i_SiteID, BlobTypeIndex.A3PROPERTIES);
-                byte[] bytes = blob.Blob.Value;
-                System.Text.UnicodeEncoding encoding = new System.Text.UnicodeEncoding();
-                string a3props = encoding.GetString(bytes);
-                ret = this.GetA3KeyStorageProp(a3props, i_A3Prop);
+                if (blob != null)
+                {
+                    byte[] bytes = blob.Blob.Value;
+                    System.Text.UnicodeEncoding encoding = new System.Text.UnicodeEncoding();
+                    string a3props = encoding.GetString(bytes);
+                    ret = this.GetA3KeyStorageProp(a3props, i_A3Prop);
+                }
             }
             return ret;
         }
@@ -1316,8 +1334,7 @@ namespace WebServiceProxy.KWSProxy
 
                 byte[] blobValue = File.ReadAllBytes(i_PreferencesFileName);
 
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.PREFERENCES, blobValue, "text/plain", newVersion);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.PREFERENCES, blobValue, "text/plain", newVersion);
             }
             catch (Exception ex)
             {
@@ -1355,8 +1372,7 @@ namespace WebServiceProxy.KWSProxy
                 int newVersion = this.ReadWordListVersionNumber(i_UserID, wordListName);
                 newVersion++;
                 byte[] blobValue = File.ReadAllBytes(i_WordListFileName);
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", newVersion, wordListName);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", newVersion, wordListName);
             }
             catch (Exception ex)
             {
@@ -1380,8 +1396,7 @@ namespace WebServiceProxy.KWSProxy
                 if (newVersion <= 0)
                 {
                     byte[] blobValue = File.ReadAllBytes(i_WordListFileName);
-                    this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", 1, wordListName);
-                    ret = true;
+                    ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", 1, wordListName);
                 }
             }
             catch (Exception ex)
@@ -1401,8 +1416,7 @@ namespace WebServiceProxy.KWSProxy
             try
             {
                 byte[] blobValue = new byte[0];
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", -1, i_WordListName);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, blobValue, "text/plain", -1, i_WordListName);
             }
             catch (Exception ex)
             {
@@ -1421,8 +1435,7 @@ namespace WebServiceProxy.KWSProxy
             try
             {
                 ClientBlobType data = this.RetrieveOneBlob(i_UserID, BlobTypeIndex.WORDLIST, i_OldWordListName);
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, data.Blob.Value, "text/plain", data.ClientData.Version, i_OldWordListName, i_NewWordListName);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.WORDLIST, data.Blob.Value, "text/plain", data.ClientData.Version, i_OldWordListName, i_NewWordListName);
             }
             catch (Exception ex)
             {
@@ -1442,8 +1455,7 @@ namespace WebServiceProxy.KWSProxy
 
         public bool ReadOCRCorrections(string i_UserID, string i_OCRCorrectionsFileName)
         {
-            this.ReadContent(i_UserID, BlobTypeIndex.OCRCORRECTIONS, i_OCRCorrectionsFileName);
-            return true;
+            return this.ReadContent(i_UserID, BlobTypeIndex.OCRCORRECTIONS, i_OCRCorrectionsFileName);
         }
 
         public bool UpdateOCRCorrections(string i_UserID, string i_OCRCorrectionsFileName)
@@ -1457,8 +1469,7 @@ namespace WebServiceProxy.KWSProxy
                 int newVersion = this.ReadOCRCorrectionsVersionNumber(i_UserID);
                 newVersion++;
                 byte[] blobValue = File.ReadAllBytes(i_OCRCorrectionsFileName);
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.OCRCORRECTIONS, blobValue, "application/octet-stream", newVersion);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.OCRCORRECTIONS, blobValue, "application/octet-stream", newVersion);
             }
             catch (Exception ex)
             {
@@ -1498,8 +1509,7 @@ namespace WebServiceProxy.KWSProxy
                 newVersion++;
                 byte[] blobValue = File.ReadAllBytes(i_PronunciationsFileName);
 
-                this.SaveUPClientBlob(i_UserID, BlobTypeIndex.PRONUNCIATIONS, blobValue, "application/octet-stream", newVersion, voiceEngineName);
-                ret = true;
+                ret = this.SaveUPClientBlob(i_UserID, BlobTypeIndex.PRONUNCIATIONS, blobValue, "application/octet-stream", newVersion, voiceEngineName);
             }
             catch (Exception ex)
             {
@@ -1532,8 +1542,7 @@ namespace WebServiceProxy.KWSProxy
                 if (dataDoesntExist)
                 {
                     byte[] blobValue = File.ReadAllBytes(i_ToolbarSetFileName);
-                    this.SaveSPClientBlob(i_SiteID, BlobTypeIndex.TOOLBARSETS, blobValue, "text/plain", 1, i_ToolbarSetName);
-                    ret = true;
+                    ret = this.SaveSPClientBlob(i_SiteID, BlobTypeIndex.TOOLBARSETS, blobValue, "text/plain", 1, i_ToolbarSetName);
                 }
             }
             catch (Exception ex)
@@ -1555,8 +1564,7 @@ namespace WebServiceProxy.KWSProxy
             try
             {
                 byte[] blobValue = new byte[0];
-                this.SaveSPClientBlob(i_SiteID, BlobTypeIndex.TOOLBARSETS, blobValue, "text/plain", -1, i_ToolbarSetName);
-                ret = true;
+                ret = this.SaveSPClientBlob(i_SiteID, BlobTypeIndex.TOOLBARSETS, blobValue, "text/plain", -1, i_ToolbarSetName);
             }
             catch (Exception ex)
             {
@@ -2120,6 +2128,7 @@ namespace WebServiceProxy.KWSProxy
                         ret = val.ToString();
                         Logger.LogInfo("KWSProxy.GetProxyUrl - Registry - {0}", ret);
                     }
+                    rk32.Close();
                 }
 
                 if (string.IsNullOrEmpty(ret))
@@ -2140,6 +2149,7 @@ namespace WebServiceProxy.KWSProxy
                             ret = DEFAULT_WEB_SERVICE_URL;
                             Logger.LogInfo("KWSProxy.GetProxyUrl - No Registry (Wow6432Node) Value - {0}", ret);
                         }
+                        rk32.Close();
                     }
                     else
                     {

@@ -317,6 +317,10 @@ namespace KurzweilWebServices
         public string TeacherId { get; set; }
         public string[] StudentIds { get; set; }
         public AssignmentStatusType[] States { get; set; }
+        public DateTime BeforeModifiedTime { get; set; }
+        [XmlIgnore] public bool BeforeModifiedTimeSpecified { get; set; }
+        public DateTime AfterModifiedTime { get; set; }
+        [XmlIgnore] public bool AfterModifiedTimeSpecified { get; set; }
     }
 
     public class FindAssignmentsResponse : ResponseType
