@@ -791,7 +791,7 @@ namespace WebServiceProxy.KWSProxy
                             (i_TeacherID != null) ? i_TeacherID : "null");
 
             List<string> ret = null;
-            string taggs = "";
+            string tags = "";
             FindTagsRequest ftRequest = RequestTypeFactory.New<FindTagsRequest>(this.SessionId);
 
             try
@@ -811,7 +811,7 @@ namespace WebServiceProxy.KWSProxy
                 FindTagsResponse ftResponse = m_KWSProxy.FindTags(ftRequest);
                 if (IsValidResponse(ftResponse, ftRequest.RequestId))
                     if (! string.IsNullOrEmpty(ftResponse.Tags))
-                        taggs = ftResponse.Tags;
+                        tags = ftResponse.Tags;
             }
             catch (Exception ex)
             {
@@ -820,8 +820,8 @@ namespace WebServiceProxy.KWSProxy
                 ex.Data.Add("TeacherID", (i_TeacherID != null) ? i_TeacherID : "null");
                 Logger.LogException(ex, "KWSProxy.FindAssignments");
             }
-            if (!string.IsNullOrEmpty(taggs))
-                ret = new List<string>(taggs.Split(' '));
+            if (!string.IsNullOrEmpty(tags))
+                ret = new List<string>(tags.Split(' '));
             Logger.LogInfo("KWSProxy.FindTags end. Tags: {0}", (ret != null) ? ret.Count.ToString() : "null");
             return(ret);
         }
@@ -1077,8 +1077,8 @@ namespace WebServiceProxy.KWSProxy
 
         public bool SaveTask(KWSTask i_Task)
         {
-            KWSTask[] tasaks = new KWSTask[] { i_Task };
-            return this.SaveTasks(tasaks);
+            KWSTask[] tasks = new KWSTask[] { i_Task };
+            return this.SaveTasks(tasks);
         }
 
         public bool DeleteTask(string i_TaskID)
