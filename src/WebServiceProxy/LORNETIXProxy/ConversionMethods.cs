@@ -318,7 +318,7 @@ namespace WebServiceProxy.LORNETIXProxy
             }
 
             question.CorrectAnswerText = i_Question.CorrectAnswer;
-            question.Weight = (int)i_Question.Weight;
+            question.Weight = i_Question.Weight;
             return question;
         }
 
